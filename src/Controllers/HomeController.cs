@@ -3,8 +3,9 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using goods.Models;
 using goods.Models.Coupang;
-using goods.Models.Coupang.Request;
+using static goods.Models.Coupang.Request;
 using goods.Models.Coupang.Search;
+using Product = goods.Models.Coupang.Product;
 
 namespace goods.Controllers;
 
