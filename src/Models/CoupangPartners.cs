@@ -4,12 +4,16 @@ namespace goods.Models
     {
         public readonly HttpClient httpClient;
 
-        public readonly string APIUrl = "https://api-gateway.coupang.com";
-        public readonly string APIKey = "YOUR_ACCESS_KEY";
-        public readonly string APISecret = "YOUR_SECRET_KEY";
+        public readonly string APIUrl;
+        public readonly string APIKey;
+        public readonly string APISecret;
 
-        public CoupangPartners(HttpClient connect)
+        public CoupangPartners(HttpClient connect, IConfiguration configuration)
         {
+            APIUrl = configuration["CoupangPartners:APIUrl"]!;
+            APIKey = configuration["CoupangPartners:APIKey"]!;
+            APISecret = configuration["CoupangPartners:APISecret"]!;
+
             // Assigning BaseAddress mutates the shared client, and HttpClient rejects that change
             // once it has sent a request.
             httpClient = connect;

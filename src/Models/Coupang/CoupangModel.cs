@@ -68,7 +68,7 @@ namespace goods.Models.Coupang
                 string uriPath = urlWithParams;
 
                 Uri baseUri = new Uri(_coupangPartners.APIUrl);
-                string fullUri = baseUri.ToString() + uriPath;
+                Uri fullUri = new Uri(baseUri, uriPath);
 
                 string signature = GenerateHmac(REQUEST_METHOD, uriPath, _coupangPartners.APIKey, _coupangPartners.APISecret);
 
@@ -121,7 +121,7 @@ namespace goods.Models.Coupang
                 var uriPath = urlWithParams;
 
                 Uri baseUri = new Uri(_coupangPartners.APIUrl);
-                string fullUri = baseUri.ToString() + uriPath;
+                Uri fullUri = new Uri(baseUri, uriPath);
 
                 string signature = GenerateHmac(REQUEST_METHOD, uriPath, _coupangPartners.APIKey, _coupangPartners.APISecret);
 
@@ -171,7 +171,7 @@ namespace goods.Models.Coupang
                 var uriPath = urlWithParams;
 
                 Uri baseUri = new Uri(_coupangPartners.APIUrl);
-                string fullUri = baseUri.ToString() + uriPath;
+                Uri fullUri = new Uri(baseUri, uriPath);
 
                 string signature = GenerateHmac(REQUEST_METHOD, uriPath, _coupangPartners.APIKey, _coupangPartners.APISecret);
 
