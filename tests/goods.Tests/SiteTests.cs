@@ -1,5 +1,7 @@
 using System.Net;
+using goods.Models;
 using goods.Models.Coupang;
+using Microsoft.Extensions.DependencyInjection;
 using static goods.Models.Coupang.Request;
 
 namespace goods.Tests;
@@ -35,6 +37,67 @@ public class SiteTests : IClassFixture<SiteFactory>
         {
             Assert.Contains($"<a href=\"/pl/{(int)brand}\">{brand.GetDisplayName()}</a>", page);
         }
+    }
+
+    private List<SearchKeyword> Logged()
+    {
+        using var scope = _factory.Services.CreateScope();
+        return scope.ServiceProvider.GetRequiredService<DBContext>().SearchKeyword.ToList();
+    }
+
+    [Fact]
+    public async Task GoldBoxListsTheReplysProducts()
+    {
+        string page = await Page("/GoldBox");
+
+        Assert.Contains("<a href=\"https://example.com/products/1\">상품 goldbox</a>", page);
+        Assert.Contains("12,345원", page);
+    }
+
+    [Theory]
+    [InlineData("/category/", 1016, "가전디지털")]
+    [InlineData("/pl/", 1006, "곰곰")]
+    public async Task ListingShowsItsNameAndProductsAndRejectsAnUndefinedId(string path, int id, string name)
+    {
+        string page = await Page(path + id);
+
+        Assert.Contains($"<h1>{name}</h1>", page);
+        Assert.Contains($"상품 {id}</a>", page);
+
+        var rejected = await _factory.CreateClient().GetAsync(path + 1005);
+        Assert.Equal(HttpStatusCode.BadRequest, rejected.StatusCode);
+        Assert.Equal("잘못된 접근입니다.", await rejected.Content.ReadAsStringAsync());
+    }
+
+    [Fact]
+    public async Task SearchListsResultsAndLogsEachRequest()
+    {
+        var client = _factory.CreateClient();
+        client.DefaultRequestHeaders.Add("User-Agent", "goods-tests");
+
+        for (int i = 0; i < 2; i++)
+        {
+            var response = await client.GetAsync("/search?keyword=" + Uri.EscapeDataString("신선란"));
+            string page = WebUtility.HtmlDecode(await response.Content.ReadAsStringAsync());
+            Assert.Contains("상품 신선란</a>", page);
+            Assert.Contains("<a href=\"https://example.com/search\">", page);
+        }
+
+        var rows = Logged().Where(row => row.Keyword == "신선란").ToList();
+        Assert.Equal(2, rows.Count);
+        Assert.All(rows, row => Assert.Equal(("127.0.0.1", "goods-tests"), (row.IPAddress, row.UserAgent)));
+    }
+
+    [Fact]
+    public async Task EmptySearchIsRejectedAndNotLogged()
+    {
+        int before = Logged().Count;
+
+        var response = await _factory.CreateClient().GetAsync("/search?keyword=");
+
+        Assert.Equal(HttpStatusCode.BadRequest, response.StatusCode);
+        Assert.Equal("검색어를 입력해주세요.", await response.Content.ReadAsStringAsync());
+        Assert.Equal(before, Logged().Count);
     }
 
     [Fact]
