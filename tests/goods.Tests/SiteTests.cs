@@ -1,4 +1,5 @@
 using System.Net;
+using System.Text.RegularExpressions;
 using goods.Models;
 using goods.Models.Coupang;
 using Microsoft.Extensions.DependencyInjection;
@@ -98,6 +99,22 @@ public class SiteTests : IClassFixture<SiteFactory>
         Assert.Equal(HttpStatusCode.BadRequest, response.StatusCode);
         Assert.Equal("검색어를 입력해주세요.", await response.Content.ReadAsStringAsync());
         Assert.Equal(before, Logged().Count);
+    }
+
+    [Fact]
+    public async Task EventShowsTwentyBannersEachWithItsOwnLinkImageAndTitle()
+    {
+        var banners = Regex.Matches(await Page("/Event"),
+                "<a href=\"([^\"]+)\"><img src=\"/image/(\\d+).png\" alt=\"([^\"]+)\" /></a>\\s*<p>\\3</p>")
+            .ToDictionary(banner => int.Parse(banner.Groups[2].Value), banner => (banner.Groups[1].Value, banner.Groups[3].Value));
+
+        Assert.Equal(Enumerable.Range(1, 20), banners.Keys.Order());
+        Assert.Equal(20, banners.Values.Select(banner => banner.Item1).Distinct().Count());
+        Assert.Equal(("https://link.coupang.com/a/b69T8Q", "패션 LAST SALE! 최대 70% 할인"), banners[1]);
+        Assert.Equal(("https://link.coupang.com/a/b69Wlr", "도서/문구, 책 한잔"), banners[20]);
+
+        var image = await _factory.CreateClient().GetAsync("/image/20.png");
+        Assert.Equal("image/png", image.Content.Headers.ContentType?.MediaType);
     }
 
     [Fact]
