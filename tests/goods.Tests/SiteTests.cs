@@ -16,9 +16,9 @@ public class SiteTests : IClassFixture<SiteFactory>
         _factory = factory;
     }
 
-    private async Task<string> Page(string url)
+    private async Task<string> Page(string url, HttpClient? client = null)
     {
-        var response = await _factory.CreateClient().GetAsync(url);
+        var response = await (client ?? _factory.CreateClient()).GetAsync(url);
         Assert.Equal(HttpStatusCode.OK, response.StatusCode);
         return WebUtility.HtmlDecode(await response.Content.ReadAsStringAsync());
     }
@@ -78,8 +78,7 @@ public class SiteTests : IClassFixture<SiteFactory>
 
         for (int i = 0; i < 2; i++)
         {
-            var response = await client.GetAsync("/search?keyword=" + Uri.EscapeDataString("신선란"));
-            string page = WebUtility.HtmlDecode(await response.Content.ReadAsStringAsync());
+            string page = await Page("/search?keyword=" + Uri.EscapeDataString("신선란"), client);
             Assert.Contains("상품 신선란</a>", page);
             Assert.Contains("<a href=\"https://example.com/search\">", page);
         }
