@@ -63,9 +63,7 @@ namespace goods.Models.Coupang
 
                 // The subId tags the request with this site's channel and is part of the signed
                 // path.
-                var urlWithParams = url + "?subId=" + this._ChannelID;
-
-                string uriPath = urlWithParams;
+                string uriPath = url + "?subId=" + this._ChannelID;
 
                 Uri baseUri = new Uri(_coupangPartners.APIUrl);
                 Uri fullUri = new Uri(baseUri, uriPath);
@@ -114,11 +112,7 @@ namespace goods.Models.Coupang
             try
             {
                 var REQUEST_METHOD = "GET";
-                var url = "/v2/providers/affiliate_open_api/apis/openapi/v1/products/bestcategories/" + categoryID + "?limit=100&subId=" + this._ChannelID;
-
-                var urlWithParams = url;
-
-                var uriPath = urlWithParams;
+                var uriPath = "/v2/providers/affiliate_open_api/apis/openapi/v1/products/bestcategories/" + categoryID + "?limit=100&subId=" + this._ChannelID;
 
                 Uri baseUri = new Uri(_coupangPartners.APIUrl);
                 Uri fullUri = new Uri(baseUri, uriPath);
@@ -164,11 +158,7 @@ namespace goods.Models.Coupang
             try
             {
                 var REQUEST_METHOD = "GET";
-                var url = "/v2/providers/affiliate_open_api/apis/openapi/v1/products/coupangPL/" + brandID + "?limit=100&subId=" + this._ChannelID;
-
-                var urlWithParams = url;
-
-                var uriPath = urlWithParams;
+                var uriPath = "/v2/providers/affiliate_open_api/apis/openapi/v1/products/coupangPL/" + brandID + "?limit=100&subId=" + this._ChannelID;
 
                 Uri baseUri = new Uri(_coupangPartners.APIUrl);
                 Uri fullUri = new Uri(baseUri, uriPath);
